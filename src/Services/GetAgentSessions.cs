@@ -1,0 +1,31 @@
+/*
+ * Prints a label, fetches JSON text from the server's agent data path and writes the raw reply to
+ * the console; the returned string is a fixed label, not the reply.
+ */
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace PullTelax.Services
+{
+    public class GetAgentSessions
+    {
+        public async Task<string> GetAgentSessionsAsync()
+        {
+            Console.WriteLine("AgentSession");
+
+            var client = new HttpClient();
+
+            // The base address must be set before the call below, because GetStringAsync with a
+            // relative path fails when no base address exists.
+            client.BaseAddress = new Uri("http://10.100.101.161:7777/");
+            var responseString = await client.GetStringAsync("Administrator/data/Agent?format=json");
+
+            Console.WriteLine(responseString);
+
+            return "AgentSession";
+        }
+    }
+
+    public record SessionRec(int Id, string UserName, string FirstName, string LastName, string EmailAddress);
+}

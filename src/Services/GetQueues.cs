@@ -1,0 +1,31 @@
+/*
+ * Prints a label, requests the server's agent data path as JSON text and writes whatever comes
+ * back to the console, then returns a constant label string.
+ */
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace PullTelax.Services
+{
+    public class GetQueues
+    {
+        public async Task<string> GetQueuesAsync()
+        {
+            Console.WriteLine("Queue");
+
+            var client = new HttpClient();
+
+            client.BaseAddress = new Uri("http://10.100.101.161:7777/");
+            var responseString = await client.GetStringAsync("Administrator/data/Agent?format=json");
+
+            // Reached only when the request succeeds; any failure ends the method with a faulted
+            // task before this line runs.
+            Console.WriteLine(responseString);
+
+            return "Queue";
+        }
+    }
+
+    public record QueueRec(int Id, string UserName, string FirstName, string LastName, string EmailAddress);
+}
