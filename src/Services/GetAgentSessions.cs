@@ -18,7 +18,7 @@ namespace PullTelax.Services
 
             // The base address must be set before the call below, because GetStringAsync with a
             // relative path fails when no base address exists.
-            client.BaseAddress = new Uri("http://10.100.101.161:7777/");
+            client.BaseAddress = new Uri(Environment.GetEnvironmentVariable("TELAX_URL") ?? "http://10.100.101.161:7777/");
             var responseString = await client.GetStringAsync("Administrator/data/Agent?format=json");
 
             Console.WriteLine(responseString);

@@ -16,7 +16,7 @@ namespace PullTelax.Services
             
             var client = new HttpClient();
 
-            client.BaseAddress = new Uri("http://10.100.101.161:7777/");
+            client.BaseAddress = new Uri(Environment.GetEnvironmentVariable("TELAX_URL") ?? "http://10.100.101.161:7777/");
             // GetStringAsync throws on a non-success status, so a failed request skips the print
             // and faults the returned task.
             var responseString = await client.GetStringAsync("Administrator/data/Agent?format=json");
