@@ -1,5 +1,5 @@
 /*
- * Prints a label, fetches JSON text from the server's agent data path and writes the raw reply to
+ * Prints a label, fetches JSON text from the server's session data path and writes the raw reply to
  * the console; the returned string is a fixed label, not the reply.
  */
 using System;
@@ -14,12 +14,12 @@ namespace PullTelax.Services
         {
             Console.WriteLine("AgentSession");
 
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             // The base address must be set before the call below, because GetStringAsync with a
             // relative path fails when no base address exists.
             client.BaseAddress = new Uri(Environment.GetEnvironmentVariable("TELAX_URL") ?? "http://10.100.101.161:7777/");
-            var responseString = await client.GetStringAsync("Administrator/data/Agent?format=json");
+            var responseString = await client.GetStringAsync("Administrator/data/AgentSession?format=json");
 
             Console.WriteLine(responseString);
 

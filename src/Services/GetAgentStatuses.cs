@@ -1,5 +1,5 @@
 /*
- * Prints a label, downloads the JSON text at the server's agent data path and echoes it to the
+ * Prints a label, downloads the JSON text at the server's status data path and echoes it to the
  * console; the task's result is a fixed label rather than the downloaded text.
  */
 using System;
@@ -14,12 +14,12 @@ namespace PullTelax.Services
         {
             Console.WriteLine("AgentStatus");
 
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             client.BaseAddress = new Uri(Environment.GetEnvironmentVariable("TELAX_URL") ?? "http://10.100.101.161:7777/");
             // The first await hands control back to the caller, so the label above is already
             // printed before this request completes.
-            var responseString = await client.GetStringAsync("Administrator/data/Agent?format=json");
+            var responseString = await client.GetStringAsync("Administrator/data/AgentStatus?format=json");
 
             Console.WriteLine(responseString);
 

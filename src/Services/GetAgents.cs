@@ -14,7 +14,7 @@ namespace PullTelax.Services
         {
             Console.WriteLine("Agent");
             
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             client.BaseAddress = new Uri(Environment.GetEnvironmentVariable("TELAX_URL") ?? "http://10.100.101.161:7777/");
             // GetStringAsync throws on a non-success status, so a failed request skips the print

@@ -1,5 +1,5 @@
 /*
- * Prints a label, requests the server's agent data path as JSON text and writes whatever comes
+ * Prints a label, requests the server's queue data path as JSON text and writes whatever comes
  * back to the console, then returns a constant label string.
  */
 using System;
@@ -14,10 +14,10 @@ namespace PullTelax.Services
         {
             Console.WriteLine("Queue");
 
-            var client = new HttpClient();
+            using var client = new HttpClient();
 
             client.BaseAddress = new Uri(Environment.GetEnvironmentVariable("TELAX_URL") ?? "http://10.100.101.161:7777/");
-            var responseString = await client.GetStringAsync("Administrator/data/Agent?format=json");
+            var responseString = await client.GetStringAsync("Administrator/data/Queue?format=json");
 
             // Reached only when the request succeeds; any failure ends the method with a faulted
             // task before this line runs.
