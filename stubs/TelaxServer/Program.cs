@@ -1,20 +1,24 @@
 /*
- * Stand-in for the Telax call-centre server, which cannot be had here. It serves only the agent
- * data path the PullTelax services ask for, reading the agents file (setting "Agents", default
- * agents.json beside this file) on every request so that an edit shows on the next pass.
+ * Stand-in for the Telax call-centre server, which cannot be had here. It serves only the data
+ * paths the PullTelax services ask for, each from its own file (setting "Agents", "AgentSessions",
+ * "AgentStatuses" or "Queues", default that name in lower case plus .json beside this file), read
+ * on every request so that an edit shows on the next pass.
  */
 var builder = WebApplication.CreateBuilder(args);
 var app = builder.Build();
 
-app.MapGet("/Administrator/data/Agent", (string format) =>
+foreach (var (table, file) in new[] { ("Agent", "Agents"), ("AgentSession", "AgentSessions"), ("AgentStatus", "AgentStatuses"), ("Queue", "Queues") })
 {
-    if (format != "json")
+    app.MapGet("/Administrator/data/" + table, (string format) =>
     {
-        return Results.BadRequest();
-    }
+        if (format != "json")
+        {
+            return Results.BadRequest();
+        }
 
-    var path = Path.Combine(app.Environment.ContentRootPath, app.Configuration["Agents"] ?? "agents.json");
-    return Results.Text(File.ReadAllText(path), "application/json");
-});
+        var path = Path.Combine(app.Environment.ContentRootPath, app.Configuration[file] ?? file.ToLowerInvariant() + ".json");
+        return Results.Text(File.ReadAllText(path), "application/json");
+    });
+}
 
 app.Run();

@@ -70,7 +70,7 @@ namespace PullTelax.Tests
         {
             Assert.Equal(result, await fetch());
             Assert.Equal(label + Environment.NewLine + Body + Environment.NewLine, output.ToString());
-            Assert.Equal("/Administrator/data/Agent?format=json", path);
+            Assert.Equal("/Administrator/data/" + label + "?format=json", path);
         }
 
         [Fact]
@@ -81,12 +81,15 @@ namespace PullTelax.Tests
             Assert.Equal("Agent" + Environment.NewLine, output.ToString());
         }
 
-        [Fact]
-        public async Task HostRunsWorkerPassesAndStopsPromptly()
+        [Theory]
+        [InlineData(200, Body)]
+        [InlineData(500, "Fetching from the Telax server failed")]
+        public async Task HostRunsWorkerPassesAndStopsPromptly(int reply, string shown)
         {
+            status = reply;
             using var host = Program.CreateHostBuilder(Array.Empty<string>()).Build();
             await host.StartAsync();
-            var labels = new[] { "Agent", "AgentSession", "AgentStatus", "Queue", Body };
+            var labels = new[] { "Agent", "AgentSession", "AgentStatus", "Queue", shown };
             var clock = Stopwatch.StartNew();
             while (!labels.All(output.ToString().Contains) && clock.ElapsedMilliseconds < 5000)
             {
